@@ -1,0 +1,9 @@
+namespace VKDOGAPI
+{
+    public struct SECURITY_ATTRIBUTES
+    {
+        public int nLength;
+        public int lpSecurityDescriptor;
+        public int bInheritHandle;
+    }
+}
