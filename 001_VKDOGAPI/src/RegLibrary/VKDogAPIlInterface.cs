@@ -21,6 +21,7 @@ namespace RegLibrary
         RADARTYPE,
         ALLINTERACT,
         ScanGame,
+        PRODUCT_MJ,
     };
     #endregion
 
