@@ -109,11 +109,100 @@ public static class Program
         new GameObject("Copy").AddComponent<Button>().onClick.AddListener(register.CopyText);
     }
 
+    /// <summary>The layer of the creatures, which the nets' rays look for.</summary>
+    public const int CreatureLayer = 8;
+
+    /// <summary>
+    /// The camera looks straight down from 35 units up, so the nets, 29 units from it, move at
+    /// height 6 over the creatures at height 5; screen x is world x and screen y is world z.
+    /// </summary>
     static void BuildBeachGameWhite()
     {
         var problem = new GameObject("Problem");
         problem.AddComponent<Problem>();
         problem.AddComponent<WindowMod>();
-        new GameObject("ScoreText1").AddComponent<UILabel>();
+
+        var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+        camera.AddComponent<Camera>();
+        camera.transform.position = new Vector3(0, 35, 0);
+        camera.transform.rotation = Quaternion.Euler(90, 0, 0);
+
+        // GetTxtData first: J_PlateManager.Start reads what its Start has read.
+        new GameObject("GetTxtData").AddComponent<GetTxtData>();
+
+        var basin = new GameObject("PenZi") { tag = "bigPlate" };
+        basin.transform.position = new Vector3(4, 5, 9);
+        basin.AddComponent<BoxCollider>().size = new Vector3(4, 2, 5);
+        basin.AddComponent<J_PangGetFishManager>();
+
+        var box = new GameObject("kuang") { tag = "kuang" };
+        box.transform.position = new Vector3(-15, 5, 10);
+        box.AddComponent<BoxCollider>().size = new Vector3(3, 4, 3);
+
+        var game = new GameObject("GameManager").AddComponent<J_GameManager>();
+        game.ScoreText1 = new GameObject("ScoreText1").AddComponent<UILabel>();
+
+        var sound = new GameObject("SoundManager");
+        sound.AddComponent<AudioSource>();
+        var sounds = sound.AddComponent<J_SoundManager>();
+        sounds.getFishSound = new AudioClip { name = "getFish" };
+        sounds.cahtchFishSound = new AudioClip { name = "catchFish" };
+
+        var plate = Engine.Prefab("plate");
+        plate.AddComponent<J_plate>().m_layer = 1 << CreatureLayer;
+        var plates = new GameObject("PlateManager");
+        plates.AddComponent<J_PlateManager>().platePrefeb = plate;
+        plates.AddComponent<J_UDPReceive>();
+
+        var net = Engine.Prefab("net");
+        var texiao = Engine.Prefab("texiao");
+        var fish = new GameObject("FishCreate");
+        fish.transform.position = new Vector3(-20, 5, -12);
+        fish.AddComponent<J_FishCreate>().fishPrefebs = new[]
+        {
+            Creature<J_haiguiMove>("turtle", net, texiao), Creature<J_lobsterMove>("lobster", net, texiao),
+            Creature<J_crafMove>("craf", net, texiao), Creature<J_crafMove>("crafOld", net, texiao),
+            Creature<J_FishMove>("Yellowfish", net, texiao), Creature<J_jijuxieMove>("jijuxie_animation", net, texiao),
+            Creature<j_LongFishMove>("purplefish", net, texiao), Creature<j_LongFishMove>("sardine", net, texiao),
+            Creature<j_LongFishMove>("red_rockfish", net, texiao), Creature<j_LongFishMove>("yellowfin_tuna", net, texiao),
+            Creature<j_LongFishMove>("lionfish", net, texiao), Creature<j_LongFishMove>("breed_fish", net, texiao),
+        };
+
+        var stars = new GameObject("StartFishCreate");
+        stars.transform.position = new Vector3(20, 5, -12);
+        stars.AddComponent<AudioSource>();
+        var starCreate = stars.AddComponent<J_startFishCreate>();
+        starCreate.startFish = new[] { Creature<J_StarfishMove>("Starfish", net, texiao), Creature<J_StarfishMove>("Starfish1", net, texiao) };
+        starCreate.velocity = new Vector3(1, 0, 2);
+
+        var shells = new GameObject("SeaShellCreate");
+        shells.transform.position = new Vector3(20, 5, 0);
+        var shellCreate = shells.AddComponent<J_SeaShellCreate>();
+        var shell = Creature<J_SeaShell>("SeaShell", net, texiao);
+        shell.GetComponent<Renderer>().material.color = new Color(1, 1, 1, 0);
+        shellCreate.seaShellFish = new[] { shell };
+        shellCreate.velocity = new Vector3(1, 0, 2);
+
+        var plantPlate = new GameObject("PlantPlate");
+        plantPlate.transform.position = new Vector3(-25, 6, 14);
+        plantPlate.AddComponent<J_plate>().m_layer = 1 << CreatureLayer;
+        new GameObject("PlantContol").AddComponent<J_PlantContol>().plate = plantPlate;
+    }
+
+    /// <summary>A blank creature prefab with its script and what the script uses.</summary>
+    static GameObject Creature<T>(string name, GameObject net, GameObject texiao) where T : MonoBehaviour
+    {
+        var go = Engine.Prefab(name);
+        go.layer = CreatureLayer;
+        go.AddComponent<Animator>();
+        go.AddComponent<Rigidbody>();
+        go.AddComponent<Renderer>();
+        go.AddComponent<BoxCollider>();
+        if (typeof(T) == typeof(J_StarfishMove)) go.AddComponent<SphereCollider>();
+        else go.AddComponent<CapsuleCollider>();
+        var move = go.AddComponent<T>();
+        typeof(T).GetField("net")?.SetValue(move, net);
+        typeof(T).GetField("texiao")?.SetValue(move, texiao);
+        return go;
     }
 }

@@ -9,9 +9,8 @@ public class ConfigTests : SceneTest
     {
         Config("distance=42.5;x=3;y=-4;NetSize=2;model=1;PenziSize=1.5");
         Engine.Start("BeachGameWhite");
-        new GameObject("Data").AddComponent<GetTxtData>();
-        var basin = new GameObject("PenZi").AddComponent<J_PangGetFishManager>();
         Engine.Step();
+        var basin = GameObject.Find("PenZi");
         Assert.Equal(42.5f, GetTxtData.posDistance);
         Assert.Equal(3f, GetTxtData.offsetX);
         Assert.Equal(-4f, GetTxtData.offsetY);

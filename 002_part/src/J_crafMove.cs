@@ -103,8 +103,8 @@ public class J_crafMove : MonoBehaviour {
 	}
 
 	public void catched(Transform target) {
-		// Ignored once in the basin. isPlayed is never cleared, so the sound plays on the first
-		// catch only.
+		// Ignored once in the basin. isPlayed limits the catch sound to once per grab, and Release
+		// clears it.
 		if (!fallIntoBox) {
 			fishnet = Instantiate (net);
 			fishnet.transform.position=new Vector3(gameObject.transform.position.x,gameObject.transform.position.y+1,transform.position.z);
@@ -124,6 +124,7 @@ public class J_crafMove : MonoBehaviour {
 
 	}
 	public void Release(){
+		isPlayed = false;
 		catching = false;
 		targetTran = null;
 		followtarget = false;

@@ -224,6 +224,9 @@ public class J_plate : MonoBehaviour {
 			    case "crafOld":
 				    catchedFish.GetComponent<J_crafMove>().Release();
 				    break;
+			    case "Yellowfish":
+				    catchedFish.GetComponent<J_FishMove>().Release();
+				    break;
 			    case "sardine":
 				    catchedFish.GetComponent<j_LongFishMove>().Release();
 				    break;
