@@ -50,14 +50,14 @@ public static class Program
         var go = words.Length > 1 ? GameObject.Find(words[1]) : null;
         if (words[0] == "type" && go != null && go.GetComponent<InputField>() != null)
             go.GetComponent<InputField>().text = words.Length > 2 ? words[2] : "";
-        else if (words[0] == "click")
+        else if (words[0] == "click" && words.Length > 1)
         {
             var text = line.Trim().Substring(6);
             var button = GameObject.Find(text)?.GetComponent<Button>();
             if (button != null) button.onClick.Invoke();
             else Engine.Click(text);
         }
-        else if (words[0] == "wait" && float.TryParse(words[1], out var seconds))
+        else if (words[0] == "wait" && words.Length > 1 && float.TryParse(words[1], out var seconds))
             return (int)(seconds / Engine.FrameTime);
         else if (Enum.TryParse<KeyCode>(words[0], out var key))
             Engine.Press(key, words.Length > 1 && int.TryParse(words[1], out var frames) ? frames : 1);

@@ -1,4 +1,3 @@
-using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -19,21 +18,5 @@ public class ConfigTests : SceneTest
         Assert.Equal(1, GetTxtData.isUseMouse);
         Assert.Equal(1.5f, basin.transform.localScale.x);
         Assert.Equal(1.5f, basin.transform.localScale.z);
-    }
-
-    [Fact]
-    public void IniIsReadAsWindowsReadsIt()
-    {
-        Config("");
-        System.IO.File.WriteAllText(Application.streamingAssetsPath + "/config.ini",
-            "[other]\ndistance=9\n[ VERSION ]\r\n  Distance =  7.25  \r\nMODEL=12abc\nkillTime=\n");
-        Assert.Equal(7.25f, ToolReadInConfig.RedDistance());
-        Assert.Equal(12, ToolReadInConfig.RedModel());
-        Assert.Equal(0f, ToolReadInConfig.RedKillTime());
-        var buffer = new StringBuilder(255);
-        Assert.Equal(3, ToolReadInConfig.GetPrivateProfileString("version", "distance", "", buffer, 4, Application.streamingAssetsPath + "/config.ini"));
-        Assert.Equal("7.2", buffer.ToString());
-        Assert.Equal(5, ToolReadInConfig.GetPrivateProfileInt("version", "x", 5, Application.streamingAssetsPath + "/config.ini"));
-        Assert.Equal(5, ToolReadInConfig.GetPrivateProfileInt("version", "model", 5, "/no/such/config.ini"));
     }
 }

@@ -32,8 +32,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Transform transform;
-        public Vector3 point;
-        public float distance;
     }
 
     public class Collision
@@ -61,7 +59,7 @@ namespace UnityEngine
                     {
                         best = t;
                         found = true;
-                        hitInfo = new RaycastHit { transform = go.transform, point = ray.origin + ray.direction * t, distance = t };
+                        hitInfo = new RaycastHit { transform = go.transform };
                     }
             }
             return found;
