@@ -98,19 +98,16 @@ namespace UnityEngine
         /// </summary>
         internal static void Step()
         {
-            var solid = Engine.Solid().ToList();
-            foreach (var go in solid)
-            {
-                var body = go.GetComponent<Rigidbody>();
-                if (body != null) go.transform.position += body.velocity * Time.deltaTime;
-            }
+            var solid = Engine.Solid().Select(go => (go, body: go.GetComponent<Rigidbody>(), colliders: Colliders(go).ToList())).ToList();
+            foreach (var o in solid)
+                if (o.body != null) o.go.transform.position += o.body.velocity * Time.deltaTime;
             var now = new HashSet<(GameObject, GameObject)>();
             for (int i = 0; i < solid.Count; i++)
                 for (int j = i + 1; j < solid.Count; j++)
                 {
-                    GameObject a = solid[i], b = solid[j];
-                    if (a.GetComponent<Rigidbody>() == null && b.GetComponent<Rigidbody>() == null) continue;
-                    if (Colliders(a).Any(ca => Colliders(b).Any(cb => Overlap(ca, cb)))) now.Add((a, b));
+                    var (a, b) = (solid[i], solid[j]);
+                    if (a.body == null && b.body == null) continue;
+                    if (a.colliders.Any(ca => b.colliders.Any(cb => Overlap(ca, cb)))) now.Add((a.go, b.go));
                 }
             Engine.Contacts(now);
         }

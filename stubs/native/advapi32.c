@@ -15,10 +15,15 @@
 
 static char open_keys[MAX_KEYS][LINE_LEN];
 
+static int is_open(intptr_t hkey)
+{
+    return hkey > 0 && hkey <= MAX_KEYS && open_keys[hkey - 1][0];
+}
+
 /* The full name of a key: a handle from RegCreateKeyEx or RegOpenKeyEx, or a root key. */
 static void key_name(intptr_t hkey, const char *sub, char *out)
 {
-    if (hkey > 0 && hkey <= MAX_KEYS && open_keys[hkey - 1][0])
+    if (is_open(hkey))
         snprintf(out, LINE_LEN, "%s\\%s", open_keys[hkey - 1], sub ? sub : "");
     else if ((int32_t)hkey == (int32_t)0x80000001)
         snprintf(out, LINE_LEN, "HKEY_CURRENT_USER\\%s", sub ? sub : "");
@@ -84,7 +89,7 @@ int RegOpenKeyEx(intptr_t hKey, const char *lpSubKey, int options, int samDesire
 
 int RegCloseKey(intptr_t hKey)
 {
-    if (hKey <= 0 || hKey > MAX_KEYS || !open_keys[hKey - 1][0]) return ERROR_INVALID_HANDLE;
+    if (!is_open(hKey)) return ERROR_INVALID_HANDLE;
     open_keys[hKey - 1][0] = 0;
     return ERROR_SUCCESS;
 }
@@ -93,7 +98,7 @@ int RegCloseKey(intptr_t hKey)
 int RegSetValueEx(intptr_t hKey, const char *lpValueName, int reserved, int dwType, const unsigned char *lpData,
                   int cbData)
 {
-    if (hKey <= 0 || hKey > MAX_KEYS || !open_keys[hKey - 1][0]) return ERROR_INVALID_HANDLE;
+    if (!is_open(hKey)) return ERROR_INVALID_HANDLE;
     const char *key = open_keys[hKey - 1];
     const char *name = lpValueName ? lpValueName : "";
     char old[1 << 16] = "", line[3 * LINE_LEN], prefix[2 * LINE_LEN + 2];
@@ -115,7 +120,7 @@ int RegSetValueEx(intptr_t hKey, const char *lpValueName, int reserved, int dwTy
 int RegQueryValueEx(intptr_t hKey, const char *lpValueName, int reserved, unsigned *lpType, char *lpData,
                     unsigned *lpcbData)
 {
-    if (hKey <= 0 || hKey > MAX_KEYS || !open_keys[hKey - 1][0]) return ERROR_INVALID_HANDLE;
+    if (!is_open(hKey)) return ERROR_INVALID_HANDLE;
     char value[LINE_LEN];
     if (!find_line(open_keys[hKey - 1], lpValueName ? lpValueName : "", value)) return ERROR_FILE_NOT_FOUND;
     unsigned need = (unsigned)strlen(value) + 1;
