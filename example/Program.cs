@@ -17,7 +17,7 @@ public static class Program
     public const string FirstScene = "scence_check";
     public const string LoadingSceneName = "scence_loading";
 
-    public static void Main(string[] args)
+    public static void Main()
     {
         AddScenes();
         var commands = new ConcurrentQueue<string>();
@@ -27,7 +27,7 @@ public static class Program
             while ((line = Console.ReadLine()) != null) commands.Enqueue(line);
         }) { IsBackground = true }.Start();
 
-        Engine.Start(args.Length > 0 ? args[0] : FirstScene);
+        Engine.Start(FirstScene);
         var shown = new Dictionary<string, string>();
         var clock = Stopwatch.StartNew();
         int wait = 0;
@@ -187,6 +187,14 @@ public static class Program
         plantPlate.transform.position = new Vector3(-25, 6, 14);
         plantPlate.AddComponent<J_plate>().m_layer = 1 << CreatureLayer;
         new GameObject("PlantContol").AddComponent<J_PlantContol>().plate = plantPlate;
+
+        // What drops a carried creature: "ground" by tag, "Plane" by name.
+        var ground = new GameObject("ground") { tag = "ground" };
+        ground.transform.position = new Vector3(12, 5, 14);
+        ground.AddComponent<BoxCollider>().size = new Vector3(4, 4, 4);
+        var plane = new GameObject("Plane");
+        plane.transform.position = new Vector3(-5, 5, 14);
+        plane.AddComponent<BoxCollider>().size = new Vector3(4, 4, 4);
     }
 
     /// <summary>A blank creature prefab with its script and what the script uses.</summary>
@@ -203,6 +211,7 @@ public static class Program
         var move = go.AddComponent<T>();
         typeof(T).GetField("net")?.SetValue(move, net);
         typeof(T).GetField("texiao")?.SetValue(move, texiao);
+        typeof(T).GetField("animator")?.SetValue(move, go.GetComponent<Animator>());
         return go;
     }
 }

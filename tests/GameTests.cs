@@ -110,13 +110,11 @@ public class GameTests : GameTest
     }
 
     [Fact]
-    public void TouchingGroundDropsTheCreatureAndFreesTheNet()
+    public void TouchingGroundOrPlaneDropsTheCreatureAndFreesTheNet()
     {
         Begin();
-        var ground = new GameObject("rock") { tag = "ground" };
-        ground.transform.position = new Vector3(-5, 5, 3.2f);
-        ground.AddComponent<BoxCollider>();
-        var lobster = Spawn("lobster", new Vector3(-5, 5, 0));
+        var ground = GameObject.Find("ground").transform.position;
+        var lobster = Spawn("lobster", ground + new Vector3(0, 0, -4));
         Send(Pixels(lobster.transform.position));
         for (int i = 0; i < 10 && (i < 3 || Field<bool>(lobster, "catching")); i++) Engine.Step();
         Assert.False(Field<bool>(lobster, "catching"));
@@ -125,6 +123,36 @@ public class GameTests : GameTest
         Engine.Step();
         Assert.True(plate.plateCatching);
         Assert.True(Field<bool>(lobster, "catching"));
+
+        var plane = GameObject.Find("Plane").transform.position;
+        var fish = Spawn("Yellowfish", plane + new Vector3(0, 0, -4));
+        Hold(0.2f, fish.transform.position);
+        plate = Plates.plateObj.Last().GetComponent<J_plate>();
+        Assert.Same(fish, plate.catchedFish);
+        var from = fish.transform.position;
+        for (int i = 1; i <= 8 && Field<bool>(fish, "catching"); i++)
+        {
+            Send(Pixels(from + (plane - from) * (i / 8f)));
+            for (int frame = 0; frame < 6 && Field<bool>(fish, "catching"); frame++) Engine.Step();
+        }
+        Assert.False(Field<bool>(fish, "catching"));
+        Assert.False(plate.plateCatching);
+        Assert.Equal(1, fish.GetComponent<Animator>().GetInteger("zhuangtai"));
+    }
+
+    [Fact]
+    public void NetOverTheSpawnerCatchesACreatureInTheFrameItIsMade()
+    {
+        Begin();
+        var spawner = Find<J_FishCreate>("FishCreate");
+        Hold(0.2f, spawner.transform.position);
+        spawner.intervalTimeMin = spawner.intervalTimeMax = 0;
+        spawner.enabled = true;
+        Engine.Step();
+        var names = spawner.fishPrefebs.Select(p => p.name).ToArray();
+        var creature = UnityEngine.Object.FindObjectsOfType<GameObject>().Single(go => names.Contains(go.name));
+        Assert.True(Field<bool>(creature, "catching"), creature.name);
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
