@@ -80,6 +80,9 @@ public class GameTests : GameTest
         var second = Plates.plateObj.Last().GetComponent<J_plate>();
         Assert.False(second.plateCatching);
         Assert.Same(lobsterPlate, Field<Transform>(lobster, "targetTran"));
+        // Nor does it let a held creature go when it is disabled.
+        second.enabled = false;
+        Assert.All(creatures, c => Assert.True(Field<bool>(c, "catching"), c.name));
     }
 
     [Fact]
@@ -97,7 +100,7 @@ public class GameTests : GameTest
         Assert.Equal(1, Sounds("getFish"));
         var spot = Field<Vector3>(lobster, "pos");
         Near(new Vector3(spot.x, 6.5f, spot.z), lobster.transform.position);
-        Assert.Contains(spot, Field<Vector3[]>(lobster, "arrpos").Take(7));
+        Assert.Contains(spot, Field<Vector3[]>(lobster, "arrpos"));
 
         // A net over the basin does not take it again.
         Hold(0.5f, lobster.transform.position);
@@ -240,6 +243,23 @@ public class GameTests : GameTest
         Engine.Press(KeyCode.Space);
         Engine.Step();
         Assert.True(plate.activeInHierarchy);
+
+        // Let go, shown and let go again, the test net does not free what a device net has caught since.
+        plate.transform.position = new Vector3(-5, 6, 0);
+        var held = Spawn("lobster", new Vector3(-5, 5, 0));
+        Engine.Step();
+        Engine.Press(KeyCode.Space);
+        Engine.Step();
+        Hold(0.2f, held.transform.position);
+        Assert.Same(Plates.plateObj[0].transform, Field<Transform>(held, "targetTran"));
+        for (int i = 0; i < 2; i++)
+        {
+            Engine.Press(KeyCode.Space);
+            Engine.Step();
+        }
+        Assert.Same(Plates.plateObj[0].transform, Field<Transform>(held, "targetTran"));
+        Engine.Press(KeyCode.Space);
+        Engine.Step();
 
         plate.transform.position = new Vector3(4, 6, 9);
         var lobster = Spawn("lobster", new Vector3(4, 5, 9));

@@ -34,101 +34,101 @@ public class J_plate : MonoBehaviour {
 				// matching movement component is attached.
 				if(hit.transform.name == "jijuxie_animation")//寄居蟹
 				{
-					catchedFish = hit.transform.gameObject;
-					J_jijuxieMove move = catchedFish.GetComponent<J_jijuxieMove>();
+					J_jijuxieMove move = hit.transform.GetComponent<J_jijuxieMove>();
 
 					// Creatures already held by a net or already in the basin are skipped.
 					if(!move.catching && !move.fallIntoBox)
 					{
+						catchedFish = hit.transform.gameObject;
 						move.catched(this.transform);
 						plateCatching = true;
 					}
 				}
 				else if(hit.transform.name == "turtle")//海龟
 				{
-					catchedFish = hit.transform.gameObject;
-					J_haiguiMove move = catchedFish.GetComponent<J_haiguiMove>();
+					J_haiguiMove move = hit.transform.GetComponent<J_haiguiMove>();
 
 
 					if(!move.catching && !move.fallIntoBox)
 					{
+						catchedFish = hit.transform.gameObject;
 						move.catched(this.transform);
 						plateCatching = true;
 					}
 				}
 				else if(hit.transform.name == "Starfish" || hit.transform.name == "Starfish1")//海星
 				{
-					catchedFish = hit.transform.gameObject;
 
-					J_StarfishMove move = catchedFish.GetComponent<J_StarfishMove>();
+					J_StarfishMove move = hit.transform.GetComponent<J_StarfishMove>();
 					if(!move.catching && !move.fallIntoBox)
 					{
+						catchedFish = hit.transform.gameObject;
 						move.catched(this.transform);
 						plateCatching = true;
 					}
 				}
 				else if(hit.transform.name == "SeaShell")// 海螺
 				{
-					catchedFish = hit.transform.gameObject;
 					
-					J_SeaShell move = catchedFish.GetComponent<J_SeaShell>();
+					J_SeaShell move = hit.transform.GetComponent<J_SeaShell>();
 					if(!move.catching && !move.fallIntoBox)
 					{
+						catchedFish = hit.transform.gameObject;
 						move.catched(this.transform);
 						plateCatching = true;
 					}
 				}
 				else if(hit.transform.name == "Yellowfish")// 黄孔雀
 				{
-					catchedFish = hit.transform.gameObject;
 					
-					J_FishMove move = catchedFish.GetComponent<J_FishMove>();
+					J_FishMove move = hit.transform.GetComponent<J_FishMove>();
 					if(!move.catching && !move.fallIntoBox)
 					{
+						catchedFish = hit.transform.gameObject;
 						move.catched(this.transform);
 						plateCatching = true;
 					}
 				}
 				else if(hit.transform.name == "lobster")// 龙虾
 				{
-					catchedFish = hit.transform.gameObject;
 					
-					J_lobsterMove move = catchedFish.GetComponent<J_lobsterMove>();
+					J_lobsterMove move = hit.transform.GetComponent<J_lobsterMove>();
 					if(!move.catching && !move.fallIntoBox)
 					{
+						catchedFish = hit.transform.gameObject;
 						move.catched(this.transform);
 						plateCatching = true;
 					}
 				}
 				else if(hit.transform.name == "craf")// 螃蟹
 				{
-					catchedFish = hit.transform.gameObject;
 					
-					J_crafMove move = catchedFish.GetComponent<J_crafMove>();
+					J_crafMove move = hit.transform.GetComponent<J_crafMove>();
 					if(!move.catching && !move.fallIntoBox)
 					{
+						catchedFish = hit.transform.gameObject;
 						move.catched(this.transform);
 						plateCatching = true;
 					}
 				}
 				else if(hit.transform.name == "crafOld" )// 老螃蟹
 				{
-					catchedFish = hit.transform.gameObject;
 					
-					J_crafMove move = catchedFish.GetComponent<J_crafMove>();
+					J_crafMove move = hit.transform.GetComponent<J_crafMove>();
 					if(!move.catching && !move.fallIntoBox)
 					{
+						catchedFish = hit.transform.gameObject;
 						move.catched(this.transform);
 						plateCatching = true;
 					}
 				}
 				else if(hit.transform.name == "purplefish" || hit.transform.name == "sardine" || hit.transform.name == "red_rockfish" || hit.transform.name == "yellowfin_tuna" || hit.transform.name == "lionfish" || hit.transform.name == "breed_fish")//紫色小鱼
 				{
-					catchedFish = hit.transform.gameObject;
 
-					j_LongFishMove move = catchedFish.GetComponent<j_LongFishMove>();
+					j_LongFishMove move = hit.transform.GetComponent<j_LongFishMove>();
 					if(!move.catching && !move.fallIntoBox)
 					{
+						catchedFish = hit.transform.gameObject;
 						move.catched(this.transform);
 						plateCatching = true;
 					}
@@ -251,7 +251,8 @@ public class J_plate : MonoBehaviour {
 		}
 
             
-	   // The net can grab again the next time Update runs.
+	   // The net holds nothing and can grab again the next time Update runs.
+	   catchedFish = null;
 	   plateCatching = false;
 	}
 }
