@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -7,8 +8,18 @@ public class ConfigTests : SceneTest
     public void GetTxtDataAndBasinReadTheConfig()
     {
         Config("distance=42.5;x=3;y=-4;NetSize=2;model=1;PenziSize=1.5");
-        Engine.Start("BeachGameWhite");
-        Engine.Step();
+        // A locale whose decimal separator is a comma reads the config's dots all the same.
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Engine.Start("BeachGameWhite");
+            Engine.Step();
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
         var basin = GameObject.Find("PenZi");
         Assert.Equal(42.5f, GetTxtData.posDistance);
         Assert.Equal(3f, GetTxtData.offsetX);

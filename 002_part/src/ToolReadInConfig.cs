@@ -98,7 +98,9 @@ public class ToolReadInConfig {
         if (FloatString != null)
         {
             float temvalue;
-            if (float.TryParse(FloatString.ToString(), out temvalue))
+            // The config writes decimals with a dot, whatever the system's locale.
+            if (float.TryParse(FloatString.ToString(), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands,
+                System.Globalization.CultureInfo.InvariantCulture, out temvalue))
             {
                 return temvalue;
             }
