@@ -64,7 +64,7 @@ public class J_SeaShell : MonoBehaviour
         };
 
         // Chosen once at Start, so the resting spot is fixed before the shell is ever caught.
-        int i = UnityEngine.Random.Range(0, 7);
+        int i = UnityEngine.Random.Range(0, 8);
         pos = arrpos[i];
 
 
@@ -284,7 +284,7 @@ public class J_SeaShell : MonoBehaviour
         gameObject.transform.localScale = originalScale;
 
         te = Instantiate(texiao);
-        texiao.transform.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y + 1, gameObject.transform.position.z);
+        te.transform.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y + 1, gameObject.transform.position.z);
         // With gravity and both colliders off, the landed shell stops reacting to collisions. It
         // needs a Rigidbody, a BoxCollider and a CapsuleCollider.
         unuse();

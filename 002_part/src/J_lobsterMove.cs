@@ -49,7 +49,7 @@ public class J_lobsterMove : MonoBehaviour {
 		arrpos[6] = new Vector3(5.84f,6.94f,10.3f);
 		arrpos[7] = new Vector3(2.57f,6.94f,10.24f);
 
-		int random = Random.Range(0,7);
+		int random = Random.Range(0,8);
 
 
 		pos = arrpos[random];
