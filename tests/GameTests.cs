@@ -244,12 +244,25 @@ public class GameTests : GameTest
         Engine.Step();
         Assert.True(plate.activeInHierarchy);
 
-        // Let go, shown and let go again, the test net does not free what a device net has caught since.
-        plate.transform.position = new Vector3(-5, 6, 0);
-        var held = Spawn("lobster", new Vector3(-5, 5, 0));
+        plate.transform.position = new Vector3(4, 6, 9);
+        var lobster = Spawn("lobster", new Vector3(4, 5, 9));
         Engine.Step();
+        Assert.True(Field<bool>(lobster, "catching"));
         Engine.Press(KeyCode.Space);
         Engine.Step();
+        Assert.True(Field<bool>(lobster, "fallIntoBox"));
+        Assert.Equal(1, Score);
+
+        // Shown again away from the basin, the test net lets its next creature go where it is; let go,
+        // shown and let go again, it does not free what a device net has caught since.
+        plate.transform.position = new Vector3(-5, 6, 0);
+        var held = Spawn("lobster", new Vector3(-5, 5, 0));
+        Engine.Press(KeyCode.Space);
+        Run(0.1f);
+        Assert.True(Field<bool>(held, "catching"));
+        Engine.Press(KeyCode.Space);
+        Engine.Step();
+        Assert.False(Field<bool>(held, "fallIntoBox"));
         Hold(0.2f, held.transform.position);
         Assert.Same(Plates.plateObj[0].transform, Field<Transform>(held, "targetTran"));
         for (int i = 0; i < 2; i++)
@@ -258,16 +271,6 @@ public class GameTests : GameTest
             Engine.Step();
         }
         Assert.Same(Plates.plateObj[0].transform, Field<Transform>(held, "targetTran"));
-        Engine.Press(KeyCode.Space);
-        Engine.Step();
-
-        plate.transform.position = new Vector3(4, 6, 9);
-        var lobster = Spawn("lobster", new Vector3(4, 5, 9));
-        Engine.Step();
-        Assert.True(Field<bool>(lobster, "catching"));
-        Engine.Press(KeyCode.Space);
-        Engine.Step();
-        Assert.True(Field<bool>(lobster, "fallIntoBox"));
         Assert.Equal(1, Score);
 
         Engine.Press(KeyCode.Escape);

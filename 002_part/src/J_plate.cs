@@ -147,7 +147,7 @@ public class J_plate : MonoBehaviour {
 	void OnDisable()
 	{
 		// isinPenzifanwei is set and cleared by the held creature's collisions with objects tagged
-		// "bigPlate".
+		// "bigPlate", and cleared when the net lets go.
 		if(catchedFish)
 		 if(isinPenzifanwei)
 		 {
@@ -251,8 +251,9 @@ public class J_plate : MonoBehaviour {
 		}
 
             
-	   // The net holds nothing and can grab again the next time Update runs.
+	   // The net holds nothing, over no basin, and can grab again the next time Update runs.
 	   catchedFish = null;
+	   isinPenzifanwei = false;
 	   plateCatching = false;
 	}
 }
