@@ -33,7 +33,7 @@ public class J_FishCreate : MonoBehaviour
             // index can be picked.
             var rand = Random.Range(0, fishPrefebs.Length);
 
-            var f = (GameObject)Instantiate(fishPrefebs[rand], transform.position, fishPrefebs[rand].transform.rotation);
+            var f = Instantiate(fishPrefebs[rand], transform.position, fishPrefebs[rand].transform.rotation);
             f.name = fishPrefebs[rand].name;
             // The random yaw sets the swim direction, since the fish moves along its local
             // forward.

@@ -172,8 +172,7 @@ public class J_PlateManager : MonoBehaviour
     {
         for (int i = 0; i < plateList.Count; i++)
         {
-            var time = Time.time;
-            if (time - plateList[i].updataTime >= clearTime)
+            if (Time.time - plateList[i].updataTime >= clearTime)
             {
                 Destroy(plateObj[i]);
                 plateObj.Remove(plateObj[i]);

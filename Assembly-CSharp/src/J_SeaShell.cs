@@ -1,5 +1,4 @@
 using UnityEngine;
-using Random = UnityEngine.Random;
 
 /// <summary>
 /// Fades in, grows and carries a net while a plate holds it, and scores when dropped into the
@@ -64,8 +63,7 @@ public class J_SeaShell : MonoBehaviour
         };
 
         // Chosen once at Start, so the resting spot is fixed before the shell is ever caught.
-        int i = UnityEngine.Random.Range(0, 8);
-        pos = arrpos[i];
+        pos = arrpos[Random.Range(0, arrpos.Length)];
 
 
 
@@ -277,10 +275,10 @@ public class J_SeaShell : MonoBehaviour
         transform.tag = "bigPlate";
         catching = false;
 
-        var num = Random.Range(0.5f, 1);
-        var num2 = Random.Range(0.5f, 1);
+        var x = Random.Range(0.5f, 1);
+        var z = Random.Range(0.5f, 1);
 
-        gameObject.transform.position = bigplate.transform.position + new Vector3(num, 4, num2);
+        gameObject.transform.position = bigplate.transform.position + new Vector3(x, 4, z);
         gameObject.transform.localScale = originalScale;
 
         te = Instantiate(texiao);

@@ -25,7 +25,7 @@ public class J_SeaShellCreate : MonoBehaviour
             {
                 var rand = Random.Range(0, seaShellFish.Length);
 
-                var f = (GameObject)Instantiate(seaShellFish[rand], transform.position, seaShellFish[rand].transform.rotation);
+                var f = Instantiate(seaShellFish[rand], transform.position, seaShellFish[rand].transform.rotation);
                 // Sideways speed is random within ±velocity.x and forward speed is half to full
                 // velocity.z, with no vertical part.
                 f.GetComponent<Rigidbody>().velocity = new Vector3(Random.Range(-velocity.x, velocity.x), 0,

@@ -35,8 +35,7 @@ public class J_StarfishMove : MonoBehaviour {
 		arrpos = new Vector3[]{ new Vector3(3.93f,6.94f,11.09f),new Vector3(4.82f,6.94f,7.1f),new Vector3(5.25f,6.94f,8.55f),  new Vector3(2.57f,6.94f,8.75f),  new Vector3(2.83f,6.94f,7.18f),
 			new Vector3(3.92f,6.94f,9.22f), new Vector3(5.84f,6.94f,10.3f), new Vector3(2.57f,6.94f,10.24f) };
 
-		int a = Random.Range (0, 8);
-		pos = arrpos [a];
+		pos = arrpos [Random.Range (0, arrpos.Length)];
 
 		animator = GetComponent<Animator>();
 		bigplate = GameObject.Find("PenZi").transform;
@@ -200,8 +199,8 @@ public class J_StarfishMove : MonoBehaviour {
 		catching = false;
 
 
-		float x = UnityEngine.Random.Range (0.5f, 1f);
-		float z = UnityEngine.Random.Range (0.5f, 1f);
+		float x = Random.Range (0.5f, 1f);
+		float z = Random.Range (0.5f, 1f);
 		gameObject.transform.position = bigplate.transform.position + new Vector3(x,1f,z);
 
 		te = Instantiate(texiao);

@@ -35,9 +35,8 @@ public class J_haiguiMove : MonoBehaviour {
 			new Vector3(5.84f,6.94f,10.3f),
 			new Vector3(2.57f,6.94f,10.24f)
 		};
-		// Integer Random.Range excludes its max, so a falls in 0 to 7.
-		int a = Random.Range (0, 8);
-		pos = arrpos [a];
+		// Integer Random.Range excludes its max, so every slot can be picked.
+		pos = arrpos [Random.Range (0, arrpos.Length)];
 		animator = this.GetComponent<Animator> ();
 		bigplate = GameObject.Find ("PenZi").transform;
 		Ypostion = transform.position.y;

@@ -49,10 +49,7 @@ public class J_lobsterMove : MonoBehaviour {
 		arrpos[6] = new Vector3(5.84f,6.94f,10.3f);
 		arrpos[7] = new Vector3(2.57f,6.94f,10.24f);
 
-		int random = Random.Range(0,8);
-
-
-		pos = arrpos[random];
+		pos = arrpos[Random.Range(0,arrpos.Length)];
 
 
 		animator = GetComponent<Animator> ();
@@ -104,7 +101,7 @@ public class J_lobsterMove : MonoBehaviour {
 		}
 
 		//生物超出范围则销毁
-		Vector2 tem = (Vector2)Camera.main.WorldToScreenPoint(transform.position);
+		Vector2 tem = Camera.main.WorldToScreenPoint(transform.position);
 		// The lobster is destroyed once it is more than 150 pixels past any screen edge.
 		if(tem.x < -150 || tem.x > Screen.width + 150 || tem.y < -150 || tem.y > Screen.height + 150)
 		{

@@ -30,12 +30,12 @@ public class J_startFishCreate : MonoBehaviour {
 		{
 		  int index = Random.Range(0,startFish.Length);
 
-		  GameObject DieShuiJi = (GameObject)GameObject.Instantiate(startFish[index],transform.position,startFish[index].transform.rotation);
+		  GameObject fish = GameObject.Instantiate(startFish[index],transform.position,startFish[index].transform.rotation);
 		  // The prefab name is copied over the "(Clone)" name because J_plate matches creatures by
 		  // name.
-		  DieShuiJi.name = startFish[index].name;
+		  fish.name = startFish[index].name;
 		  // Sideways speed falls within ±velocity.x, and forward speed is 50–100% of velocity.z.
-		  DieShuiJi.GetComponent<Rigidbody>().velocity = new Vector3(Random.Range(-velocity.x,velocity.x),0,Random.Range(velocity.z * 0.5f,velocity.z * 1f));
+		  fish.GetComponent<Rigidbody>().velocity = new Vector3(Random.Range(-velocity.x,velocity.x),0,Random.Range(velocity.z * 0.5f,velocity.z * 1f));
 
 		  nowCount ++;
 		  time = 1.0f;

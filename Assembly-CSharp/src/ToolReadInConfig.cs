@@ -31,8 +31,7 @@ public class ToolReadInConfig {
     public static int RedModel()
     {        
         // A missing file or key returns 0.
-        int modetype = GetPrivateProfileInt("version", "model", 0, Application.streamingAssetsPath + "/config.ini");
-        return modetype;
+        return GetPrivateProfileInt("version", "model", 0, Application.streamingAssetsPath + "/config.ini");
     }
 
     public static float RedDistance()
